@@ -14,9 +14,11 @@ public class LoadLevel : MonoBehaviour
     public Text loadingText;
     public Text titleText;
     private AsyncOperation asyncOperation;
+    [SerializeField]
     private LevelToLoad levelToLoad;
     private bool isDownloading = false;
     private int bundleVersion = 1;
+    [SerializeField]
     private string urlColoring1 = "http://assets.example/HappyColoring/AndroAssets/Coloring1.unity3d";
 
     private void Awake()
@@ -41,6 +43,10 @@ public class LoadLevel : MonoBehaviour
         {
             PlayerPrefs.SetInt("BundleVersion",0);
         }
+        if (levelToLoad == LevelToLoad.COLORING_1)
+            doDownloadAssetBundle();
+        else
+            doLoadLevel();
     }
 
     private void doLoadLevel()

@@ -51,7 +51,7 @@ public class MainMenu : MonoBehaviour {
         fourD.bounceIn(true, true, title);
         // Waits for the 4D badge's bounce, which was handed the title, before the character
         // appears.
-        while (fourD.isPlaying())
+        while (fourD.isPlaying() || fourD.isQueueing())
         {
             yield return null;
         }

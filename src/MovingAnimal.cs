@@ -19,6 +19,7 @@ public class MovingAnimal : MonoBehaviour
 	
 	void OnEnable()
 	{
+		initialize ();
 	}
 
 	void OnDisable()

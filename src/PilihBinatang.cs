@@ -81,7 +81,7 @@ public class PilihBinatang : MonoBehaviour {
 	void initialize(){
 		audioSource.clip = vo1;
 		audioSource.Play();
-		pilihBinatangButtonGroup.gameObject.SetActive (false);
+		pilihBinatangButtonGroup.gameObject.SetActive (true);
 		pilihBinatangButtonGroup.GetComponent<CanvasAnimation> ().bounceIn (true, true);
 	}
 

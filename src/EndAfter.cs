@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum EndAfter {
+	AUDIO_FINISH,
+	ANIMATION_FINISH
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum PlayMode {
+	LOOP,
+	PING_PONG,
+	ONCE
+}

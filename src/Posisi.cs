@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum Posisi {
+	ATAS,
+	BAWAH,
+	KIRI,
+	KANAN
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum SwingDirection {
+	NONE,
+	HORIZONTAL,
+	VERTICAL,
+	TO_SCREEN,
+	ROTATION
+}
