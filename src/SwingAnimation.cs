@@ -144,20 +144,21 @@ public class SwingAnimation : MonoBehaviour {
 		Vector3 swing2 = defaultRotation + new Vector3 (defaultRotation.x, defaultRotation.y, distance);
 
 		bool isSwing1 = false;
+		Vector3 rotation = defaultRotation;
 		yield return new WaitForSeconds (delaySecond);
 
 		while (!stop) {
 			if (!isSwing1 && !GetComponent<CanvasAnimation>().isPlaying()) {
-				// The eulerAngles read back by Unity stay in 0..360, so a negative extreme such as
-				// -10 comes back as 350.
-				if (Vector3.Distance (GetComponent<RectTransform>().eulerAngles, swing1) > 0.1f) {
-					GetComponent<RectTransform>().eulerAngles = Vector3.MoveTowards (GetComponent<RectTransform >().eulerAngles, swing1, speed * 1000f * Time.deltaTime);
+				// The angles are kept in rotation, not read back: Unity's eulerAngles stay in 0..360, so a
+				// negative extreme such as -10 would come back as 350 and never be reached.
+				if (Vector3.Distance (rotation, swing1) > 0.1f) {
+					GetComponent<RectTransform>().eulerAngles = rotation = Vector3.MoveTowards (rotation, swing1, speed * 1000f * Time.deltaTime);
 				} else {
 					isSwing1 = true;
 				}
 			} else if (isSwing1 && !GetComponent<CanvasAnimation>().isPlaying()) {
-				if (Vector3.Distance (GetComponent<RectTransform>().eulerAngles, swing2) > 0.1f) {
-					GetComponent<RectTransform>().eulerAngles = Vector3.MoveTowards (GetComponent<RectTransform >().eulerAngles, swing2, speed * 1000f * Time.deltaTime);
+				if (Vector3.Distance (rotation, swing2) > 0.1f) {
+					GetComponent<RectTransform>().eulerAngles = rotation = Vector3.MoveTowards (rotation, swing2, speed * 1000f * Time.deltaTime);
 				} else {
 					isSwing1 = false;
 				}
