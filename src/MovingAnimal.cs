@@ -14,7 +14,7 @@ public class MovingAnimal : MonoBehaviour
 	void Start()
 	{
 		defaultPosition = transform.localPosition;
-		
+		isFirsTime = false;
 	}
 	
 	void OnEnable()
