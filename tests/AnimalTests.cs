@@ -199,23 +199,20 @@ public class AnimalTests : EngineTest
 		Step();
 		Track(true);
 		Step();
-		Vector3 Hold(float x, float y, float heading)
+		void Hold(float x, float y, float heading, float dx, float dz)
 		{
 			Vector3 from = t.localPosition;
 			Drag(stick, new Vector2(100 + x, 100 + y));
 			Run(1);
 			Heading(heading, t);
-			return t.localPosition - from;
+			Assert.True(Vector3.Distance(t.localPosition - from, new Vector3(dx, 0, dz)) < 0.01f);
 		}
 		PointerDown(stick, new Vector2(190, 100));
 		Assert.True(a.IsPlaying("jalan"));
 		Assert.True(new Vector2(40, 0) == ((RectTransform)knob).anchoredPosition);
-		Vector3 d = Hold(90, 0, 90);
-		Assert.True(d.x > 0.95f && d.z == 0);
-		d = Hold(0, 90, 0);
-		Assert.True(d.x == 0 && d.z > 0.95f);
-		d = Hold(-70, 70, 315);
-		Assert.True(d.x < -0.95f && d.z > 0.95f);
+		Hold(90, 0, 90, 1, 0);
+		Hold(0, 90, 0, 0, 1);
+		Hold(-70, 70, 315, -1, 1);
 		PointerUp(stick, new Vector2(30, 170));
 		Assert.True(a.IsPlaying("idle"));
 		Assert.True(Vector2.zero == ((RectTransform)knob).anchoredPosition);
