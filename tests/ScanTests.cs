@@ -152,7 +152,7 @@ public class ScanTests : EngineTest
 		Track(b, false);
 		Until(() => music.volume >= 1f, 1);
 		EngineHost.Run(0.5f);
-		Assert.InRange(music.volume, 1f, 1.02f);
+		Assert.Equal(1f, music.volume);
 	}
 
 	[Fact]

@@ -23,8 +23,8 @@ namespace UnityEngine
 	{
 		AudioClip current;
 		bool playing, wasOn;
-		float position;
-		public float volume = 1f;
+		float position, level = 1f;
+		public float volume { get => level; set => level = Mathf.Clamp01(value); }
 		public bool loop;
 		public bool playOnAwake = true;
 		public float spatialBlend;
