@@ -215,15 +215,18 @@ namespace UnityEngine
 			{
 				if (on == value) return;
 				on = value;
-				if (this is MonoBehaviour mb) EngineHost.enabledChanged(mb);
+				EngineHost.enabledChanged(this);
 			}
 		}
+		internal bool enableSent;
 		public bool isActiveAndEnabled => on && gameObject != null && gameObject.activeInHierarchy;
+		// What an engine component does on being switched on or off (scripts get OnEnable/OnDisable instead).
+		internal virtual void switched(bool on) { }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoke, enableSent, startSent;
+		internal bool awoke, startSent;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<EngineHost.Invocation> invokes = new List<EngineHost.Invocation>();
 

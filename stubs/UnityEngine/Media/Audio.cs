@@ -22,7 +22,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		AudioClip current;
-		bool playing, wasOn;
+		bool playing;
 		float position, level = 1f;
 		public float volume { get => level; set => level = Mathf.Clamp01(value); }
 		public bool loop;
@@ -61,15 +61,17 @@ namespace UnityEngine
 			position = 0f;
 		}
 
-		// Switching on starts the clip when playOnAwake is set; switching off stops it. Both are seen once a frame.
+		// Switching on starts the clip when playOnAwake is set; switching off stops it.
+		internal override void switched(bool on)
+		{
+			if (!on) Stop();
+			else if (playOnAwake) Play();
+		}
+
 		internal static void advance(float dt)
 		{
 			foreach (AudioSource s in EngineHost.All<AudioSource>().ToArray())
 			{
-				bool on = s.isActiveAndEnabled;
-				if (on && !s.wasOn && s.playOnAwake && !s.playing) s.Play();
-				if (!on && s.wasOn) s.Stop();
-				s.wasOn = on;
 				if (!s.playing || AudioListener.pause) continue;
 				if (s.current == null) { s.Stop(); continue; }
 				s.position += dt;
