@@ -5,8 +5,8 @@ namespace OpenCVForUnity
 {
 	public static class CvType
 	{
-		public const int CV_8U = 0, CV_32F = 5, CV_64F = 6;
-		public const int CV_8UC3 = 16, CV_8UC4 = 24, CV_32FC1 = 5, CV_32FC2 = 13, CV_64FC1 = 6;
+		public const int CV_8U = 0;
+		public const int CV_8UC3 = 16, CV_32FC1 = 5, CV_64FC1 = 6;
 	}
 
 	public class Rect

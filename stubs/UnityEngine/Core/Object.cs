@@ -35,7 +35,6 @@ namespace UnityEngine
 			if (obj is GameObject || obj is Component) EngineHost.scheduleDestroy(obj, t);
 			else obj.destroyed = true;
 		}
-		public static void DestroyImmediate(Object obj) { if (alive(obj)) EngineHost.destroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -153,13 +152,6 @@ namespace UnityEngine
 			}
 			return default;
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
@@ -200,7 +192,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => gameObject.GetComponentsInParent<T>(includeInactive);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 			=> gameObject.SendMessage(methodName, value, options);
 	}
@@ -255,8 +246,6 @@ namespace UnityEngine
 			invokes.Add(new EngineHost.Invocation { method = methodName, due = Time.time + time, repeat = repeatRate });
 		public void CancelInvoke() => invokes.Clear();
 		public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.method == methodName);
-		public bool IsInvoking(string methodName) => invokes.Any(i => i.method == methodName);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -269,7 +258,5 @@ namespace UnityEngine
 	}
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
 }

@@ -24,21 +24,17 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public int fingerId { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), downNow = new HashSet<KeyCode>();
-		static readonly bool[] button = new bool[3], buttonDown = new bool[3], buttonUp = new bool[3], downNext = new bool[3], upNext = new bool[3];
+		static bool button, buttonUp, upNext;
 		static Touch[] touches = new Touch[0];
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool multiTouchEnabled { get; set; } = true;
@@ -46,47 +42,33 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) => touches[index];
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => downNow.Contains(key);
-		public static bool GetMouseButton(int b) => button[b];
-		public static bool GetMouseButtonDown(int b) => buttonDown[b];
-		public static bool GetMouseButtonUp(int b) => buttonUp[b];
+		public static bool GetMouseButtonUp(int b) => b == 0 && buttonUp;
 
 		internal static void reset()
 		{
 			held.Clear(); pressed.Clear(); downNow.Clear(); touches = new Touch[0];
-			for (int i = 0; i < 3; i++) button[i] = buttonDown[i] = buttonUp[i] = downNext[i] = upNext[i] = false;
+			button = buttonUp = upNext = false;
 			mousePosition = Vector3.zero; multiTouchEnabled = true;
 		}
 		internal static void nextFrame()
 		{
 			downNow.Clear(); downNow.UnionWith(pressed); pressed.Clear();
-			for (int i = 0; i < 3; i++) { buttonDown[i] = downNext[i]; buttonUp[i] = upNext[i]; downNext[i] = upNext[i] = false; }
+			buttonUp = upNext; upNext = false;
 		}
 		internal static void press(KeyCode k) { held.Add(k); pressed.Add(k); }
-		internal static void release(KeyCode k) => held.Remove(k);
 		internal static void mouse(Vector2 pos, bool? down)
 		{
 			mousePosition = pos;
-			if (down == true && !button[0]) { button[0] = true; downNext[0] = true; }
-			if (down == false && button[0]) { button[0] = false; upNext[0] = true; }
+			if (down == false && button) upNext = true;
+			if (down != null) button = down.Value;
 		}
-		internal static void setTouches(Vector2[] positions)
-		{
-			var old = touches;
-			touches = positions.Select((p, i) => new Touch
-			{
-				position = p, fingerId = i,
-				deltaPosition = i < old.Length ? p - old[i].position : Vector2.zero,
-				phase = i < old.Length ? TouchPhase.Moved : TouchPhase.Began
-			}).ToArray();
-		}
+		internal static void setTouches(Vector2[] positions) => touches = positions.Select(p => new Touch { position = p }).ToArray();
 	}
 
 	public static partial class EngineHost
 	{
 		public static void PressKey(KeyCode key) => Input.press(key);
-		public static void ReleaseKey(KeyCode key) => Input.release(key);
 		public static void SetTouches(params Vector2[] positions) => Input.setTouches(positions);
-		public static void SetMouse(Vector2 position) => Input.mouse(position, null);
 		public static void MouseDown(Vector2 position, GameObject on = null) { Input.mouse(position, true); on?.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver); }
 		public static void MouseDrag(Vector2 position, GameObject on = null) { Input.mouse(position, null); on?.SendMessage("OnMouseDrag", null, SendMessageOptions.DontRequireReceiver); }
 		public static void MouseUp(Vector2 position, GameObject on = null) { Input.mouse(position, false); on?.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver); }
@@ -128,7 +110,6 @@ namespace UnityEngine
 		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
 		public static void SetInt(string key, int value) { values[key] = value.ToString(); Save(); }
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
 	}
 
 	public static class Debug
