@@ -8,7 +8,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		EngineHost.Reset(args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "happycoloring-example"));
+		EngineHost.Reset(args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "colouring-example"));
 		EngineHost.SceneLoaded += name => Console.WriteLine("== scene loaded: " + name + " at " + Time.time.ToString("F2") + " s");
 		Scenes.RegisterStart();
 		EngineHost.LoadScene("SplashScreen");

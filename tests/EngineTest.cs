@@ -8,7 +8,7 @@ using Xunit;
 // Each test starts the stand-in engine afresh on an empty data folder.
 public abstract class EngineTest
 {
-	protected static readonly string Root = Path.Combine(Path.GetTempPath(), "happycoloring-tests-" + Environment.ProcessId);
+	protected static readonly string Root = Path.Combine(Path.GetTempPath(), "colouring-tests-" + Environment.ProcessId);
 
 	protected EngineTest()
 	{
