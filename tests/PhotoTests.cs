@@ -11,6 +11,9 @@ public class PhotoTests : EngineTest
 	[Fact]
 	public void SnapShotCapturesTheScreenWithoutTheHudShowsItThenSavesAndSharesIt()
 	{
+		RegisterStart();
+		EngineHost.LoadScene("SplashScreen");
+		string album = Path.Combine(Root, "DCIM", EngineHost.GetField<string>(Object.FindObjectOfType<SplashScreen>(), "fileName"));
 		EngineHost.SetScreenSize(32, 24);
 		Color32[] screen = Enumerable.Range(0, 32 * 24).Select(i => new Color32((byte)(i * 7), (byte)(i / 32 * 10), (byte)(i % 32 * 8), 255)).ToArray();
 		GameObject hud = null, photo = null;
@@ -45,8 +48,6 @@ public class PhotoTests : EngineTest
 		Assert.True(group.alpha == 1 && group.interactable);
 		Assert.True(popUp.gameObject.activeSelf && photo.activeInHierarchy);
 		Assert.Equal(screen, image.sprite.texture.GetPixels32());
-		string album = Path.Combine(Root, "DCIM", "Pupple ＆ Friends 4D");
-		Directory.CreateDirectory(album);
 		Assert.True(EngineHost.Click(Btn("SaveBtn")));
 		string saved = Directory.GetFiles(album).Single();
 		using (SKBitmap bmp = SKBitmap.Decode(saved))

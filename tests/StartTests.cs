@@ -13,7 +13,7 @@ public class StartTests : EngineTest
 	{
 		EngineHost.LoadScene("SplashScreen");
 		var logo = Object.FindObjectOfType<SpriteAnimator>();
-		Assert.True(Directory.Exists(Path.Combine(Root, "DCIM", "Pupple ＆ Friends 4D")));
+		Assert.True(Directory.Exists(Path.Combine(Root, "DCIM", EngineHost.GetField<string>(Object.FindObjectOfType<SplashScreen>(), "fileName"))));
 		Until(() => logo.isPlaying());
 		Until(() => !logo.isPlaying());
 		float ended = Time.time;
