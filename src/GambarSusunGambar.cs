@@ -38,17 +38,15 @@ public class GambarSusunGambar : MonoBehaviour, IPointerUpHandler, IDragHandler,
     }
 
     /// <summary>
-    /// While touching the piece whose id equals pairId, this piece marks slot pairId as in place.
-    /// Leaving that piece clears the same slot.
+    /// While touching the piece whose id equals pairId, this piece marks slot pairId as in place if
+    /// that piece stands upright, and clears it if that piece is turned. Leaving that piece clears
+    /// the same slot.
     /// </summary>
     void OnTriggerStay2D(Collider2D col)
     {
         if (col.GetComponent<GambarSusunGambar>().id == pairId)
         {
-            if (col.transform.localRotation.z < 90f)
-            {
-                manager.setInPosition(pairId, true);
-            }
+            manager.setInPosition(pairId, Mathf.Abs(Mathf.DeltaAngle(col.transform.localEulerAngles.z, 0f)) < 1f);
         }
     }
 

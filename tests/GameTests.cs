@@ -193,6 +193,7 @@ public class GameTests : EngineTest, System.IDisposable
 		EngineHost.Run(0.2f);
 		Drag(t, t.position);
 		Assert.Equal(0, Turned(z - 90, t), 2);
+		foreach (var p in pieces) p.transform.localEulerAngles = new Vector3(0, 0, p == pieces[0] ? 90 : 0);
 		Vector3 stack = pieces[2].transform.position, right = new Vector3(60, 0, 0);
 		Drag(pieces[1], t.position + right);
 		Assert.Equal(t.position + right, pieces[1].transform.position);
@@ -203,6 +204,9 @@ public class GameTests : EngineTest, System.IDisposable
 		Drag(t, stack - right);
 		Assert.False(win.gameObject.activeSelf);
 		Drag(pieces[1], t.position + new Vector3(20, 0, 0));
+		Assert.False(win.gameObject.activeSelf);
+		Drag(t, t.position);
+		Drag(t, t.position);
 		Assert.True(Won);
 	}
 
