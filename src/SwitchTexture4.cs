@@ -226,11 +226,12 @@ public class SwitchTexture4 : MonoBehaviour
         int DRx = (int)worldToCameraDR.x;
         int DRy = (int)(Screen.height - worldToCameraDR.y);
 
-        extendH = Screen.height - TLy;
+        extendH = Mathf.Min(Screen.height - TLy, Screen.width - TLx);
         // The output is a square whose side is the distance from the top-left corner to the bottom
         // edge. For example, with a height of 1080 and the corner at screen y 800, TLy is 280 and
-        // the side is 800. The crop at TLx must still fit inside Screen.width.
-        extendW = Screen.height - TLy;
+        // the side is 800. Where the right edge is nearer, the side is cut to that distance, so the
+        // crop at TLx fits inside Screen.width.
+        extendW = extendH;
 
         Debug.LogError(Screen.height - TLy);
 

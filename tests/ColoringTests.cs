@@ -155,6 +155,10 @@ public class ColoringTests : EngineTest
 		EngineHost.Click(show);
 		EngineHost.Step();
 		Assert.Empty(EngineHost.GuiBoxes);
+		EngineHost.Click(canvas.transform.Find("ResetBtn").GetComponent<Button>());
+		Place(3.5f);
+		EngineHost.Step();
+		Quarters(body.material.mainTexture);
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Step();
 		Assert.True(EngineHost.QuitCalled);
