@@ -58,6 +58,11 @@ public class InstrumentManager : MonoBehaviour
         // The start time is read only after the delay, so the new part lines up with whatever is
         // playing at that moment.
         yield return new WaitForSeconds(delay);
+        // An instrument stopped during its delay has its object hidden again and never begins.
+        if (!ins.instrumentObject.activeSelf)
+        {
+            yield break;
+        }
         AudioSource currentlyPlaying = null;
         for (int i = 0; i < instruments.Length; i++)
         {
@@ -80,9 +85,6 @@ public class InstrumentManager : MonoBehaviour
 
     public void stopInstrument(string instrumentName)
     {
-        // Cancels every pending delayed start in this manager, so an instrument stopped during its
-        // delay never begins.
-        StopAllCoroutines();
         Instrument ins;
         instrumentDictionary.TryGetValue(instrumentName, out ins);
         ins.instrumentObject.SetActive(false);

@@ -73,6 +73,15 @@ public class BandTests : EngineTest
 		Assert.Equal("", Playing(0));
 		Assert.True(!ins[0].instrumentObject.activeSelf && ins[0].instrumentDummy.activeSelf && !ins[0].instrumentAudio.isPlaying);
 		Assert.True(ins[1].instrumentAudio.isPlaying);
+
+		figs[0].transform.position = new Vector3(-3, 0, 2);
+		figs[0].SetActive(true);
+		Tap(figs[0].transform.position);
+		Tap(new Vector3(3, 0, 2));
+		Until(() => Playing(0) == "Drum");
+		figs[1].SetActive(false);
+		Assert.False(ins[1].instrumentAudio.isPlaying);
+		Until(() => ins[0].instrumentAudio.isPlaying);
 	}
 
 	[Fact]
