@@ -77,6 +77,9 @@ public class SnapShot : MonoBehaviour {
 		// Waiting for the end of the frame lets it render with alpha 0, keeping the hidden UI out
 		// of the picture.
 		yield return new WaitForEndOfFrame ();
+		// The previous shot's picture is freed before the new one takes its place.
+		Destroy (sprite);
+		Destroy (texture);
 		texture = new Texture2D (Screen.width, Screen.height);
 		texture.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
 		texture.Apply ();

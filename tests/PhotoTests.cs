@@ -59,6 +59,11 @@ public class PhotoTests : EngineTest
 		EngineHost.Run(0.95f);
 		Assert.Null(NativeShare.LastSharedFile);
 		Until(() => NativeShare.LastSharedFile == shared, 0.1f);
+		Sprite first = image.sprite;
+		Texture2D firstTexture = first.texture;
+		Assert.True(EngineHost.Click(shot));
+		EngineHost.Step();
+		Assert.True(first == null && firstTexture == null && image.sprite != null);
 	}
 
 	[Fact]
