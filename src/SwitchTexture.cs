@@ -275,6 +275,8 @@ public class SwitchTexture : MonoBehaviour
         Mat SourceImageMat = new Mat(Screen.height, Screen.width, CvType.CV_8UC3);
         Mat DestImageMat = new Mat(Screen.height, Screen.width, CvType.CV_8UC3);
         Utils.texture2DToMat(t, SourceImageMat);
+        // The screenshot is in the mat now, so its texture is freed.
+        Destroy(t);
 
         Mat sourceMat = new Mat();
         Mat destMat = new Mat();
@@ -326,6 +328,8 @@ public class SwitchTexture : MonoBehaviour
         Size newSize = new Size(extendW, extendH);
         Imgproc.resize(croppedImageMat, resizedImageMat, newSize);
 
+        // The previous capture's result is freed before the new one replaces it.
+        Destroy(guiTexture);
         guiTexture = new Texture2D(resizedImageMat.cols(), resizedImageMat.rows(), TextureFormat.RGB24, false);
         Utils.matToTexture2D(resizedImageMat, guiTexture);
         

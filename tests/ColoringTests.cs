@@ -103,7 +103,7 @@ public class ColoringTests : EngineTest
 		Assert.False(shown.activeSelf);
 		Assert.Same(merah, plane.material.mainTexture);
 		EngineHost.Step();
-		Assert.NotSame(first, body.material.mainTexture);
+		Assert.True(first == null && body.material.mainTexture != null);
 		Quarters(body.material.mainTexture);
 	}
 
