@@ -59,8 +59,8 @@ public class KodokLoncat : MonoBehaviour {
 		yield return new WaitForSeconds (0.2f);
 		while (Vector3.Distance (transform.localPosition, targetLoncat.localPosition) > 0.001f) {
 			transform.LookAt (targetLoncat, Vector3.up);
-			// Scaled by localScale.x: 0.07 × 2 × 0.02 gives 0.0028 per frame.
-			transform.localPosition = Vector3.MoveTowards (transform.localPosition, targetLoncat.localPosition, speed * transform.localScale.x * Time.fixedDeltaTime);
+			// Scaled by localScale.x, per second of frame time: 0.07 × 2 gives 0.14 a second.
+			transform.localPosition = Vector3.MoveTowards (transform.localPosition, targetLoncat.localPosition, speed * transform.localScale.x * Time.deltaTime);
 			yield return null;
 		}
 		// Snap to the exact target once within 0.001.
@@ -77,7 +77,7 @@ public class KodokLoncat : MonoBehaviour {
 		yield return new WaitForSeconds (0.2f);
 		while (Vector3.Distance (transform.localPosition, defaultLocalPosition) > 0.001f) {
 			transform.LookAt (tempatAsal, Vector3.up);
-			transform.localPosition = Vector3.MoveTowards (transform.localPosition, defaultLocalPosition, speed * transform.localScale.x * Time.fixedDeltaTime);
+			transform.localPosition = Vector3.MoveTowards (transform.localPosition, defaultLocalPosition, speed * transform.localScale.x * Time.deltaTime);
 			yield return null;
 		}
 		transform.localPosition = defaultLocalPosition;

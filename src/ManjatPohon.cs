@@ -79,8 +79,8 @@ public class ManjatPohon : MonoBehaviour {
 		// An empty destination array throws here.
 		manjatSpeed = destination [indexDestination].getSpeed ();
 		while (indexDestination < destination.Length) {
-			// Speed 1 at scale 0.5 with 0.02 moves 0.01 per frame.
-			transform.localPosition = Vector3.MoveTowards (transform.localPosition, destination [indexDestination].transform.localPosition, manjatSpeed * transform.localScale.x * Time.fixedDeltaTime);
+			// Speed 1 at scale 0.5 moves 0.5 a second.
+			transform.localPosition = Vector3.MoveTowards (transform.localPosition, destination [indexDestination].transform.localPosition, manjatSpeed * transform.localScale.x * Time.deltaTime);
 			if (destination [indexDestination].getLookAt ()) {
 				transform.LookAt (destination [indexDestination].transform, Vector3.up);
 			}

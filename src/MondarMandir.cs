@@ -43,8 +43,8 @@ public class MondarMandir : MonoBehaviour {
 		// Own and destination local positions are compared, so both must share a parent.
 		while (Vector3.Distance (transform.localPosition, destination1.localPosition) > 0.001f) {
 			transform.LookAt (destination1, Vector3.up);
-			// Steps use fixedDeltaTime once per frame: speed 0.1 with 0.02 moves 0.002 each frame.
-			transform.localPosition = Vector3.MoveTowards (transform.localPosition, destination1.localPosition, speed * Time.fixedDeltaTime);
+			// Steps follow the frame time: speed 0.1 moves 0.1 a second.
+			transform.localPosition = Vector3.MoveTowards (transform.localPosition, destination1.localPosition, speed * Time.deltaTime);
 			yield return null;
 		}
 		StartCoroutine (coroutineGoToDestination2 ());
@@ -53,7 +53,7 @@ public class MondarMandir : MonoBehaviour {
 	IEnumerator coroutineGoToDestination2(){
 		while (Vector3.Distance (transform.localPosition, destination2.localPosition) > 0.001f) {
 			transform.LookAt (destination2, Vector3.up);
-			transform.localPosition = Vector3.MoveTowards (transform.localPosition, destination2.localPosition, speed * Time.fixedDeltaTime);
+			transform.localPosition = Vector3.MoveTowards (transform.localPosition, destination2.localPosition, speed * Time.deltaTime);
 			yield return null;
 		}
 		StartCoroutine (coroutineGoToDestination1 ());

@@ -45,9 +45,8 @@ public class ObjectBerhitung : MonoBehaviour
 	{
 		manager.playAudio();
 		while (transform.localScale.x > 0.0001) {
-			// The step is fixed per frame, not per second. With the default 0.02 fixed step it
-			// moves 0.2 each frame.
-			transform.localScale = Vector3.MoveTowards(transform.localScale, Vector3.zero, 10*Time.fixedDeltaTime);
+			// The step follows the frame time: the scale shrinks by 10 a second.
+			transform.localScale = Vector3.MoveTowards(transform.localScale, Vector3.zero, 10*Time.deltaTime);
 			yield return null;
 		}
 		gameObject.SetActive(false);
@@ -58,7 +57,7 @@ public class ObjectBerhitung : MonoBehaviour
 		transform.localScale = Vector3.zero;
 		// Only x is compared. The final line snaps all axes to the stored scale.
 		while (transform.localScale.x < defaultScale.x) {
-			transform.localScale = Vector3.MoveTowards(transform.localScale,defaultScale,10*Time.fixedDeltaTime);
+			transform.localScale = Vector3.MoveTowards(transform.localScale,defaultScale,10*Time.deltaTime);
 			yield return null;
 		}
 		transform.localScale = defaultScale;

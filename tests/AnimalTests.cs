@@ -139,10 +139,10 @@ public class AnimalTests : EngineTest
 			MouseUp(Vector2.zero, m.gameObject);
 			float start = Time.time;
 			Until(() => { Assert.Equal(0, t.localPosition.x); return At(t, d1.localPosition); });
-			Assert.InRange(Since(start), 0.8f, 0.85f);
+			Assert.InRange(Since(start), 0.95f, 1.05f);
 			start = Time.time;
 			Until(() => At(t, d2.localPosition));
-			Assert.InRange(Since(start), 0.8f, 0.85f);
+			Assert.InRange(Since(start), 0.95f, 1.05f);
 			Heading(90, t);
 			m.gameObject.SetActive(false);
 			m.gameObject.SetActive(true);
@@ -167,7 +167,7 @@ public class AnimalTests : EngineTest
 		m.gameObject.SetActive(true);
 		float start = Time.time;
 		Until(() => At(t, new Vector3(0.1f, 0, 0)));
-		Assert.InRange(Since(start), 0.8f, 0.9f);
+		Assert.InRange(Since(start), 0.95f, 1.05f);
 		Heading(90, t);
 		Until(() => At(t, new Vector3(-0.1f, 0, 0)));
 		Heading(270, t);
