@@ -38,6 +38,7 @@ public class DetermineColor1 : MonoBehaviour {
         {
             // The check scales a copy rather than the material's own texture, so the texture shown
             // on the animal keeps its size.
+            Destroy(textureResized);
             textureResized = Texture2D.Instantiate(textureToTest) as Texture2D;
         }
 

@@ -22,6 +22,7 @@ public class PlayAnimationBasedOnColor : MonoBehaviour {
 		if (textureToTest != null) {
 			// The check works on a copy because getStrength resizes the texture it is given in
 			// place, and the material's own texture must keep its size.
+			Destroy (textureResized);
 			textureResized = Instantiate (textureToTest);
 		}
 

@@ -20,6 +20,7 @@ public class PlayAudioBasedOnColor : MonoBehaviour {
 
 		textureToTest = objek.GetComponent<Renderer> ().material.mainTexture as Texture2D;
 		if (textureToTest != null) {
+			Destroy (textureResized);
 			textureResized = Instantiate (textureToTest);
 		}
 		// The first OnEnable only primes isFirstTime, so the clip plays only on later enables.

@@ -332,6 +332,11 @@ public class SwitchTexture : MonoBehaviour
         Destroy(guiTexture);
         guiTexture = new Texture2D(resizedImageMat.cols(), resizedImageMat.rows(), TextureFormat.RGB24, false);
         Utils.matToTexture2D(resizedImageMat, guiTexture);
+        // The full-screen mats are freed once the texture holds the result.
+        SourceImageMat.release();
+        DestImageMat.release();
+        croppedImageMat.release();
+        resizedImageMat.release();
         
         // Same texture on every renderer except those marked DontColorThis.
         for (int i = 0; i < coloredObjects.Length; i++)

@@ -206,6 +206,7 @@ public class SwitchTexture4 : MonoBehaviour
         Mat DestImageMat = new Mat(Screen.height, Screen.width, CvType.CV_8UC3);
 
         Utils.texture2DToMat(t, SourceImageMat);
+        Destroy(t);
 
         Mat sourceMat = new Mat();
         Mat destMat = new Mat();
@@ -261,8 +262,13 @@ public class SwitchTexture4 : MonoBehaviour
         Size newSize = new Size(extendW, extendH);
         Imgproc.resize(croppedImageMat, resizedImageMat, newSize);
 
+        Destroy(guiTexture);
         guiTexture = new Texture2D(resizedImageMat.cols(), resizedImageMat.rows(), TextureFormat.RGB24, false);
         Utils.matToTexture2D(resizedImageMat, guiTexture);
+        SourceImageMat.release();
+        DestImageMat.release();
+        croppedImageMat.release();
+        resizedImageMat.release();
 
         for (int i = 0; i < coloredObjects.Length; i++)
         {

@@ -101,6 +101,12 @@ namespace OpenCVForUnity
 				values[i] = v;
 		}
 
+		// Frees the data; the mat is empty afterwards.
+		public void release()
+		{
+			create(0, 0, matType);
+		}
+
 		public int rows()
 		{
 			return nRows;
