@@ -56,6 +56,7 @@ public class BackToScenePopUp : MonoBehaviour {
         if(sceneName == "Exit")
         {
             Application.Quit();
+            return;
 		}
 
         GameSingleton.instance.setLevelToLoad(sceneName);

@@ -166,7 +166,7 @@ public class Controller : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
 	/// </summary>
 	public void setMovingObject(GameObject g){
 		movingObject = g;
-		if (movingObject != null && movingObject.GetComponentInChildren<Animation> () != null) {
+		if (movingObject != null) {
 			animation = movingObject.GetComponentInChildren<Animation> ();
 		}
 	}

@@ -44,7 +44,7 @@ public class DetermineColor : MonoBehaviour {
 	}
 
 	private void cekWarna(){
-		float stabil = (averageColor(textureToTest).r + averageColor(textureToTest).g + averageColor(textureToTest).b) / 3;
+		float stabil = (averageColor(textureToTest).r + averageColor(textureToTest).g + averageColor(textureToTest).b) / 3f;
 		float setus = (Mathf.Abs(averageColor(textureToTest).r - stabil) + Mathf.Abs(averageColor(textureToTest).g - stabil) + Mathf.Abs(averageColor(textureToTest).b - stabil));
 		// Counts as coloured when any channel differs from the mean of the three by more than 3,
 		// meaning the average is not a grey. For example, 200, 200, 190 has mean 196.7 and red

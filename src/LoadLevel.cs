@@ -135,9 +135,8 @@ public class LoadLevel : MonoBehaviour
 
         while (!asyncOperation.isDone)
         {
-            // Progress is shown as a whole percentage. For example, 0.504 rounds to 0.5 and shows
-            // "50%".
-            double persen = Math.Round(asyncOperation.progress, 2) * 100;
+            // Progress is shown as a whole percentage. For example, 0.504 shows "50%".
+            double persen = Math.Round(asyncOperation.progress * 100);
             loadingSlider.value = asyncOperation.progress;
             loadingText.text = persen + "%";
 
@@ -197,8 +196,8 @@ public class LoadLevel : MonoBehaviour
             if (AssetBundleManager.downloader != null)
             {
                 loadingSlider.value = AssetBundleManager.downloader.progress;
-                _downloadProgress = Math.Round(AssetBundleManager.downloader.progress, 2);
-                loadingText.text = _downloadProgress*100 + "%";
+                _downloadProgress = Math.Round(AssetBundleManager.downloader.progress * 100);
+                loadingText.text = _downloadProgress + "%";
                 timer += Time.deltaTime;
                 if (timer >= 0.3f)
                 {

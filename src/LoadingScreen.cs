@@ -34,7 +34,7 @@ public class LoadingScreen : MonoBehaviour {
 		}
 		while (!asyncOperation.isDone) {
 			// The value is a percentage rounded to whole numbers. For example, 0.5 shows "50".
-			double progress = Math.Round(asyncOperation.progress, 2) * 100;
+			double progress = Math.Round(asyncOperation.progress * 100);
 			if (loadingBarSlider != null) {
 				// Unity reports at most 0.9 until the scene activates. Adding 0.09 brings the bar
 				// to 0.99 at that point.

@@ -97,9 +97,11 @@ public class SlideAnimation : MonoBehaviour {
 		}
 
 		// StartCoroutine cannot run on an inactive object, so an already hidden element is left
-		// where it is.
+		// where it is and is not playing.
 		if (isActiveAndEnabled) {
 			StartCoroutine (coroutineSlideOut (new Vector2(defaultPosition.x + x, defaultPosition.y + y), temp));
+		} else {
+			playing = false;
 		}
 	}
 

@@ -102,7 +102,7 @@ public class SnapShot : MonoBehaviour {
 		string timeStamp = System.DateTime.Now.ToString("yyyyMMdd_HHmmss");
 		// Climbs four folders above persistentDataPath into DCIM. The timestamp has seconds
 		// precision, so two saves in the same second get the same name.
-		return string.Format ("{0}/../../../../DCIM/Pupple ＆ Friends 4D/Pupple&Friends_4D_{1}.jpg", Application.persistentDataPath, timeStamp);
+		return string.Format ("{0}/../../../../DCIM/Pupple ＆ Friends 4D/Pupple&Friends_4D_{1}.png", Application.persistentDataPath, timeStamp);
 	}
 
 	IEnumerator proccedToShare(string filePath){

@@ -25,10 +25,11 @@ public class SwingAnimation : MonoBehaviour {
 	}
 
 	void OnDisable () {
-		// Position and scale are restored on disable, because a coroutine stopped by deactivation
-		// never reaches its reset line.
+		// Position, scale and rotation are restored on disable, because a coroutine stopped by
+		// deactivation never reaches its reset line.
 		GetComponent<RectTransform> ().anchoredPosition = defaultPosition;
 		GetComponent<RectTransform> ().localScale = defaultScale;
+		GetComponent<RectTransform> ().eulerAngles = defaultRotation;
 	}
 
 	/// <summary>
