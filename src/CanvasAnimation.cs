@@ -61,6 +61,7 @@ public class CanvasAnimation : MonoBehaviour {
 		bounceAnimation.setDefaultScale (GetComponent<RectTransform> ().localScale);
 		swingAnimation.setDefaultPosition (GetComponent<RectTransform> ().anchoredPosition);
 		swingAnimation.setDefaultScale (GetComponent<RectTransform> ().localScale);
+		swingAnimation.setDefaultRotation (GetComponent<RectTransform> ().eulerAngles);
 		moveAnimation.setDefaultPosition (GetComponent<RectTransform> ().anchoredPosition);
 	}
 
