@@ -39,7 +39,7 @@ public class DetermineColor1 : MonoBehaviour {
             // The check scales a copy rather than the material's own texture, so the texture shown
             // on the animal keeps its size.
             Destroy(textureResized);
-            textureResized = Texture2D.Instantiate(textureToTest) as Texture2D;
+            textureResized = Instantiate(textureToTest);
         }
 
         // The first enable happens before any drawing has been captured, so it is skipped. Later
@@ -115,7 +115,7 @@ public class DetermineColor1 : MonoBehaviour {
                 count++;
             }
         }
-        count /= (float)pixelCount;
+        count /= pixelCount;
         return count;
     }
 }

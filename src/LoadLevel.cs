@@ -124,7 +124,7 @@ public class LoadLevel : MonoBehaviour
     {
         titleText.text = "Loading...";
 
-        float timer = 00;
+        float timer = 0;
         // The load waits until the slider's slide-in has finished and nothing is still queued.
         while (loadingSlider.GetComponent<CanvasAnimation>().isPlaying() || loadingSlider.GetComponent<CanvasAnimation>().isQueueing())
         {
@@ -187,7 +187,7 @@ public class LoadLevel : MonoBehaviour
     {
         titleText.text = "Downloading...";
 
-        float timer = 00;
+        float timer = 0;
         double _downloadProgress = 0;
         while (isDownloading)
         {

@@ -64,7 +64,7 @@ public class PlayAudioBasedOnColor : MonoBehaviour {
 			}
 		}
 		// Gives the coloured share in 0..1, e.g. 9000 of 16384 pixels is about 0.55.
-		l /= (float)len;
+		l /= len;
 		return l;
 	}
 

@@ -37,7 +37,7 @@ public class SnapShot : MonoBehaviour {
 	}
 
 	void findObject(){
-		canvas = GameObject.Find("Canvas").gameObject;
+		canvas = GameObject.Find("Canvas");
 		// These child names under hasilFoto must match exactly or Start fails.
 		capturedImage = hasilFoto.transform.Find ("CapturedImage").GetComponent<Image> ();
 		saveBtn = hasilFoto.transform.Find ("SaveBtn").GetComponent<Button> ();
