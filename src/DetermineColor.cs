@@ -44,19 +44,19 @@ public class DetermineColor : MonoBehaviour {
 	}
 
 	private void cekWarna(){
-		float stabil = (averageColor(textureToTest).r + averageColor(textureToTest).g + averageColor(textureToTest).b) / 3f;
-		float setus = (Mathf.Abs(averageColor(textureToTest).r - stabil) + Mathf.Abs(averageColor(textureToTest).g - stabil) + Mathf.Abs(averageColor(textureToTest).b - stabil));
+		float mean = (averageColor(textureToTest).r + averageColor(textureToTest).g + averageColor(textureToTest).b) / 3f;
+		float deviation = (Mathf.Abs(averageColor(textureToTest).r - mean) + Mathf.Abs(averageColor(textureToTest).g - mean) + Mathf.Abs(averageColor(textureToTest).b - mean));
 		// Counts as coloured when any channel differs from the mean of the three by more than 3,
 		// meaning the average is not a grey. For example, 200, 200, 190 has mean 196.7 and red
 		// differs by 3.3, so it counts as coloured. The average is recomputed on every call,
 		// scanning the whole texture each time.
-		if(Mathf.Abs(averageColor(textureToTest).r - stabil) > 3 || Mathf.Abs(averageColor(textureToTest).g - stabil) > 3 || Mathf.Abs(averageColor(textureToTest).b - stabil) > 3) {
+		if(Mathf.Abs(averageColor(textureToTest).r - mean) > 3 || Mathf.Abs(averageColor(textureToTest).g - mean) > 3 || Mathf.Abs(averageColor(textureToTest).b - mean) > 3) {
 			sudahDiwarnai.Play();
 		}else{
 			belumDiwarnai.Play();
 		}
-		Debug.Log(stabil);
-		Debug.Log(setus);
+		Debug.Log(mean);
+		Debug.Log(deviation);
 		Debug.Log(averageColor(textureToTest).r + ", " + averageColor(textureToTest).g + ", " + averageColor(textureToTest).b);
 		text.text = averageColor(textureToTest).r + ", " + averageColor(textureToTest).g + ", " + averageColor(textureToTest).b;
 	}

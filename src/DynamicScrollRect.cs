@@ -42,16 +42,16 @@ public class DynamicScrollRect : MonoBehaviour {
     [ContextMenu("Set Anchor And Pivot")]
     private void setAnchorAndPivote()
     {
-        Vector2 deadPiv = new Vector2(0, 0.5f);
-        GetComponent<RectTransform>().anchorMin = deadPiv;
-        GetComponent<RectTransform>().anchorMax = deadPiv;
-        GetComponent<RectTransform>().pivot = deadPiv;
+        Vector2 leftMiddle = new Vector2(0, 0.5f);
+        GetComponent<RectTransform>().anchorMin = leftMiddle;
+        GetComponent<RectTransform>().anchorMax = leftMiddle;
+        GetComponent<RectTransform>().pivot = leftMiddle;
         Vector2 points = scrollableContents[0].transform.position;
 
         for (int a = 0; a < scrollableContents.Length; a++)
         {
-            scrollableContents[a].GetComponent<RectTransform>().anchorMin = deadPiv;
-            scrollableContents[a].GetComponent<RectTransform>().anchorMax = deadPiv;
+            scrollableContents[a].GetComponent<RectTransform>().anchorMin = leftMiddle;
+            scrollableContents[a].GetComponent<RectTransform>().anchorMax = leftMiddle;
             scrollableContents[a].transform.position = points;
         }
     }

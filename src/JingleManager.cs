@@ -34,14 +34,14 @@ public class JingleManager : MonoBehaviour {
 	}
 
 	private bool isFound () {
-		bool l = false;
+		bool found = false;
 		for (int i = 0; i < tehs.Length; i++) {
 			if (tehs [i].isFound) {
-				l = true;
+				found = true;
 				break;
 			}
 		}
-		return l;
+		return found;
 	}
 
 	IEnumerator coroutineLower () {

@@ -108,13 +108,13 @@ public class MovingAnimal : MonoBehaviour
 	IEnumerator coroutineJalanSedih2()
 	{
 		animatedObject.PlayQueued("jalan");
-		Vector3 _arahHidup = new Vector3 (transform.localEulerAngles.x, UnityEngine.Random.RandomRange(0, 360), transform.localEulerAngles.z);
+		Vector3 _arahTujuan = new Vector3 (transform.localEulerAngles.x, UnityEngine.Random.RandomRange(0, 360), transform.localEulerAngles.z);
 		float _timer = 0;
 		
-		while (Vector3.Distance(transform.localEulerAngles, _arahHidup) > 0.001f)
+		while (Vector3.Distance(transform.localEulerAngles, _arahTujuan) > 0.001f)
 		{
 			// Turns at speed*10 degrees per second; speed 3 gives 30°/s.
-			transform.localRotation = Quaternion.RotateTowards(transform.localRotation, Quaternion.Euler(_arahHidup), speed * 10 * Time.deltaTime);
+			transform.localRotation = Quaternion.RotateTowards(transform.localRotation, Quaternion.Euler(_arahTujuan), speed * 10 * Time.deltaTime);
 			yield return null;
 		}
 		// The walk timer starts only after the turn is done.

@@ -45,7 +45,7 @@ public class PlayAudioBasedOnColor : MonoBehaviour {
 	}
 
 	float getStrength (Texture2D tex) {
-		float l = 0f;
+		float count = 0f;
 		float treshdeltaRGB = 30f;
 
 		// Scaling to 128x128 makes len 16384, whatever the source size.
@@ -60,12 +60,12 @@ public class PlayAudioBasedOnColor : MonoBehaviour {
 			// A pixel counts as coloured when any two channels differ by more than 30 of 255;
 			// greys and black-and-white have near-equal channels.
 			if (deltaRG > treshdeltaRGB || deltaRB > treshdeltaRGB || deltaGB > treshdeltaRGB) {
-				l++;
+				count++;
 			}
 		}
 		// Gives the coloured share in 0..1, e.g. 9000 of 16384 pixels is about 0.55.
-		l /= len;
-		return l;
+		count /= len;
+		return count;
 	}
 
 }
