@@ -66,10 +66,10 @@ public class SwingAnimation : MonoBehaviour {
 		case SwingDirection.TO_SCREEN:
 			dist.x = distance;
 			dist.y = distance;
-			StartCoroutine (coroutineStartSwing2 (dist));
+			StartCoroutine (coroutineStartSwingScale (dist));
 			break;
 		case SwingDirection.ROTATION:
-			StartCoroutine (coroutineStartSwing3 ());
+			StartCoroutine (coroutineStartSwingRotation ());
 			break;
 		default:
 			break;
@@ -109,7 +109,7 @@ public class SwingAnimation : MonoBehaviour {
 		GetComponent<RectTransform> ().anchoredPosition = defaultPosition;
 	}
 
-	IEnumerator coroutineStartSwing2 (Vector2 dist) {
+	IEnumerator coroutineStartSwingScale (Vector2 dist) {
 		// Scale swings by distance/100 each way: distance 10 with scale 1 gives 0.9 to 1.1.
 		Vector2 swing1 = defaultScale - (dist/100f);
 		Vector2 swing2 = defaultScale + (dist/100f);
@@ -138,7 +138,7 @@ public class SwingAnimation : MonoBehaviour {
 		GetComponent<RectTransform> ().localScale = defaultScale;
 	}
 
-	IEnumerator coroutineStartSwing3 () {
+	IEnumerator coroutineStartSwingRotation () {
 		// The z extremes lie distance degrees on either side of the default angle, while x and y
 		// go to 0 and to twice their default values.
 		Vector3 swing1 = defaultRotation - new Vector3 (defaultRotation.x, defaultRotation.y, distance);
