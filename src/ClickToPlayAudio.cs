@@ -7,9 +7,6 @@ using System.Collections;
 [RequireComponent(typeof(AudioSource))]
 public class ClickToPlayAudio : MonoBehaviour {
 
-    /// <summary>
-    /// Search order: this object, its parents, its children, then anything under its parent.
-    /// </summary>
     [SerializeField]
     private AudioClip[] clips;
     [SerializeField]
@@ -23,6 +20,7 @@ public class ClickToPlayAudio : MonoBehaviour {
     // Use this for initialization
     void Start () {
         audioSource = GetComponent<AudioSource>();
+        // Search order: this object, its parents, its children, then anything under its parent.
         autoPlayAudio = GetComponent<AutoPlayAudio>();
         if (autoPlayAudio == null)
             autoPlayAudio = GetComponentInParent<AutoPlayAudio>();
